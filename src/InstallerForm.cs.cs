@@ -93,6 +93,13 @@ namespace GreenPower
 					return;
 				}
 
+				// keep the existing installation if the zip is damaged
+				using (ZipFile zip = new ZipFile(this.zipFile))
+				{
+					if (!zip.TestArchive(true))
+						throw new ZipException("The downloaded file is damaged");
+				}
+
 				// remove existing installation
 				if (Directory.Exists(installPath))
 				{
@@ -121,6 +128,7 @@ namespace GreenPower
 			catch (Exception ex)
 			{
 				MessageBox.Show("Unable to install GreenPower 6 at this time.  Please try again. Error: " + ex.Message  + ", " + ex.InnerException);
+				InstallButton.Enabled = true;
 			}
 		}
 

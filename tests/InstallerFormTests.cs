@@ -206,6 +206,32 @@ namespace GreenPowerInstaller.Tests
 		}
 
 		[Fact]
+		public void KeepsTheInstallationWhenTheArchiveIsDamaged()
+		{
+			// a server that answers the download with a file that is no zip
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			listener.BeginAcceptTcpClient(result =>
+			{
+				using (TcpClient client = listener.EndAcceptTcpClient(result))
+				{
+					NetworkStream stream = client.GetStream();
+					stream.Read(new byte[4096], 0, 4096);
+					byte[] response = System.Text.Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Length: 9\r\n\r\nnot a zip");
+					stream.Write(response, 0, response.Length);
+				}
+			}, null);
+			WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+			Directory.CreateDirectory(livePath);
+			File.WriteAllText(Path.Combine(livePath, "old.txt"), "old");
+			Run("InstallButton", null, "OK");
+			listener.Stop();
+			File.Delete(zipFile);
+			Assert.StartsWith("Unable to install GreenPower 6 at this time.", Assert.Single(shown));
+			Assert.True(File.Exists(Path.Combine(livePath, "old.txt")));
+		}
+
+		[Fact]
 		public void ReportsAFailureWhileInstalling()
 		{
 			Directory.Delete(desktopPath);
