@@ -41,17 +41,17 @@ namespace GreenPower
 				}
 
 				// check Shift to download dev version
-				bool inDeveolpmentMode = false;
+				bool inDevelopmentMode = false;
 				if (ModifierKeys == Keys.Shift)
 				{
 					if (MessageBox.Show("Install development test version?", "Confirm", MessageBoxButtons.YesNo) == DialogResult.Yes)
-						inDeveolpmentMode = true;
+						inDevelopmentMode = true;
 				}
 
 				// determine install folder
 				string localAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
 				installPath = localAppDataPath + installDir;
-				if (inDeveolpmentMode)
+				if (inDevelopmentMode)
 				{
 					this.downloadURL = testDownloadURL;
 					installPath = localAppDataPath + @"\Corsi Group\GreenPower 6 Dev" + "\\";
